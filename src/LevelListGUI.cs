@@ -324,6 +324,8 @@ public class LevelListGUI : LevelList {
 	
 	public override void SetBuckets(List<Bucket> _buckets, bool smaller) {
 		buckets = _buckets;
+		// A new list has nothing highlighted yet.
+		selectedRow = -1;
 		
 		smallerSize = smaller;
 		

@@ -203,9 +203,9 @@ public class News : MonoBehaviour {
 		if (inpp.Length > maxLength+2) {
 			 while (inpp.Length > maxLength) {
 				string tmpString1 = inpp.Substring(0,maxLength);
-				// Breaks at the last space in the window; with no space tmpInt is 0 and the text
-				// never shortens.
+				// Breaks at the last space in the window; a window with no space is broken at its end.
 				int tmpInt = tmpString1.LastIndexOf(" ") + 1;
+				if(tmpInt == 0) {tmpInt = maxLength;}
 				string tmpString2 = inpp.Substring(0,tmpInt);
 				outp += tmpString2;
 				

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// <summary>
+// The bucket a LevelItem sits in
+// </summary>
+public class BucketItem : MonoBehaviour {
+}

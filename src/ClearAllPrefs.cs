@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class ClearAllPrefs {
+	public static void ClearPrefs() {
+		PlayerPrefs.DeleteAll();
+	}
+}

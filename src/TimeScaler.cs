@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class TimeScaler {
+	public static void Pause() {
+		Time.timeScale = 0f;
+	}
+}
