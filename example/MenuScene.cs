@@ -1,11 +1,8 @@
 // The host's menu scene: creates the objects and fills their inspector fields the way the engine
 // does when it loads the menu on an iPad, and gives the frames a person's input.
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class MenuScene {
-	public static List<TextMesh> texts = new List<TextMesh>();
-	
 	static GameObject Make(string name, GameObject parent = null) {
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent == null ? null : parent.transform;
@@ -20,9 +17,7 @@ public static class MenuScene {
 	}
 	
 	static TextMesh Text(string name, GameObject parent) {
-		TextMesh text = Make(name, parent).AddComponent<TextMesh>();
-		texts.Add(text);
-		return text;
+		return Make(name, parent).AddComponent<TextMesh>();
 	}
 	
 	static AudioClip[] Clips(params string[] names) {
@@ -41,7 +36,6 @@ public static class MenuScene {
 		Application.platform = RuntimePlatform.IPhonePlayer;
 		Screen.width = 1024;
 		Screen.height = 768;
-		texts.Clear();
 		
 		// The main camera looks along -x, so world z runs to the right.
 		GameObject mainCamera = Make("Main Camera");

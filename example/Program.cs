@@ -11,7 +11,7 @@ public static class Program {
 	
 	public static void Main() {
 		MenuScene.Build();
-		Engine.Frame();
+		MenuScene.Wait(.1f);
 		string line;
 		while(!Engine.quit && (line = Console.ReadLine()) != null) {
 			string[] words = line.Trim().Split(' ');
@@ -29,21 +29,30 @@ public static class Program {
 	}
 	
 	/// <summary>
-	/// The screen, what GUI drew in the last frame, and the text of each text object on an active screen.
+	/// The screen, what GUI drew in the last frame, and the texts and lit objects of the active screens.
 	/// </summary>
 	static void Show() {
 		Console.WriteLine("screen: " + GUIController.sharedInstance.currentScreen.name);
 		foreach((string text, Rect rect) in GUI.drawn) {
 			Console.WriteLine("gui: " + text + " " + rect);
 		}
-		foreach(TextMesh mesh in MenuScene.texts) {
-			bool shown = true;
-			for(Transform t = mesh.transform; t != null; t = t.parent) {
-				shown &= t.gameObject.active;
+		foreach(GameObject go in Engine.objects) {
+			TextMesh mesh = go.GetComponent<TextMesh>();
+			Renderer r = go.renderer;
+			if(mesh != null && Shown(go.transform)) {
+				Console.WriteLine("text " + go.name + ": " + mesh.text.Replace("\n", " | "));
 			}
-			if(shown) {
-				Console.WriteLine("text " + mesh.gameObject.name + ": " + mesh.text.Replace("\n", " | "));
+			if(r != null && r.enabled && Shown(go.transform)) {
+				Texture texture = r.material.mainTexture;
+				Console.WriteLine("lit " + go.name + ": " + r.material.name + (texture == null ? "" : " " + texture.name));
 			}
 		}
+	}
+	
+	static bool Shown(Transform t) {
+		for(; t != null; t = t.parent) {
+			if(!t.gameObject.active) {return false;}
+		}
+		return true;
 	}
 }
