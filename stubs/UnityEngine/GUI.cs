@@ -99,5 +99,5 @@ namespace UnityEngine {
 	public class GUISkin : Object {
 	}
 	
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill, ScaleToFit }
 }
