@@ -155,11 +155,11 @@ public class MenuJobTests : MenuTest {
 		Assert.True(IsDrawn("Fuzzy Bridge"));
 		Assert.False(IsDrawn("Big Air"));
 		
-		ClickOn("Fuzzy Bridge");
+		ClickOn("Fuzzy Mountain");
 		MenuScene.Tap("rate5");
-		Assert.Equal("Fuzzy Bridge\nRating: 3.3", Info);
+		Assert.Equal("Fuzzy Mountain\nRating: 4.1", Info);
 		MenuScene.Tap("SavedLevels");
-		Assert.True(IsDrawn("Fuzzy Bridge"));
+		Assert.True(IsDrawn("Fuzzy Mountain"));
 	}
 	
 	[Fact]
