@@ -132,24 +132,23 @@ public class LevelListGUI : LevelList {
 		for(int i=0; i<buckets.Count; i++) {
 			Bucket bucket = buckets[i];
 			
-			if(!bucket.drawInLevelList) {
-				continue;
+			// A hidden bucket draws no header, but its levels are still drawn.
+			if(bucket.drawInLevelList) {
+				// drawPosition is in scroll-content coordinates, not screen coordinates. It must
+				// advance in the same order as ScrollToLevel, GetLevelScreenHeight and SetBuckets.
+				Rect bucketRect = new Rect(0f, drawPosition, mySettings.bucketSize.x, mySettings.bucketSize.y);
+				bool bucketClicked = GUI.Button(new Rect(mySettings.bucketBackgroundOffset.x, drawPosition + mySettings.bucketBackgroundOffset.y, mySettings.bucketSize.x, mySettings.bucketSize.y), bucketBackgroundTexture, GUIStyle.none);
+				
+				if(bucketClicked && InputEnabled) {
+					LevelSelect.Singleton.BucketClicked(bucket.name);
+				
+					scrollPositionAtBucketClickTime = scrollPosition;
+				}
+				
+				GUI.Label(bucketRect, bucket.name, mySettings.bucketStyle);
+				
+				drawPosition += mySettings.bucketSize.y;
 			}
-			
-			// drawPosition is in scroll-content coordinates, not screen coordinates. It must
-			// advance in the same order as ScrollToLevel, GetLevelScreenHeight and SetBuckets.
-			Rect bucketRect = new Rect(0f, drawPosition, mySettings.bucketSize.x, mySettings.bucketSize.y);
-			bool bucketClicked = GUI.Button(new Rect(mySettings.bucketBackgroundOffset.x, drawPosition + mySettings.bucketBackgroundOffset.y, mySettings.bucketSize.x, mySettings.bucketSize.y), bucketBackgroundTexture, GUIStyle.none);
-			
-			if(bucketClicked && InputEnabled) {
-				LevelSelect.Singleton.BucketClicked(bucket.name);
-			
-				scrollPositionAtBucketClickTime = scrollPosition;
-			}
-			
-			GUI.Label(bucketRect, bucket.name, mySettings.bucketStyle);
-			
-			drawPosition += mySettings.bucketSize.y;
 			
 			//Allows for the drawing of buckets with no levels
 			if(bucket.levelObjects == null) {continue;}
@@ -227,7 +226,7 @@ public class LevelListGUI : LevelList {
 			Bucket bucket = buckets[i];
 			
 			// Buckets hidden from the list add no header height, but their levels still add
-			// height. This matches OnGUI only when hidden buckets have no levels.
+			// height, as in OnGUI.
 			if(bucket.drawInLevelList) {
 				drawPosition += mySettings.bucketSize.y;
 			}
@@ -312,9 +311,9 @@ public class LevelListGUI : LevelList {
 			if(foundLevel) {break;}
 		}
 		
-		// If the level is below the window, it scrolls there and measures again. The recursion
-		// ends once the new scroll puts the level inside the window.
-		if(drawPosition > mySettings.workingWindowRect.y + mySettings.workingWindowRect.height) {
+		// If the level is above or below the window, it scrolls there and measures again. The
+		// recursion ends once the new scroll puts the level inside the window.
+		if(drawPosition < mySettings.workingWindowRect.y || drawPosition > mySettings.workingWindowRect.y + mySettings.workingWindowRect.height) {
 			ScrollToLevel(bucketIdx, levelIdx, false, true);
 			return GetLevelScreenHeight(bucketIdx, levelIdx);
 		}

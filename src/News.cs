@@ -82,7 +82,8 @@ public class News : MonoBehaviour {
 		}
 		
 		// The text must be exactly four lines: header, body, link URL, and an integer news number.
-		string[] lineSplit = newsText.Split("\n"[0]);
+		// A newline after the fourth line ends it and adds no line.
+		string[] lineSplit = newsText.TrimEnd("\n"[0]).Split("\n"[0]);
 		if(lineSplit.Length != 4) {
 			print ("input file has a bad number of lines");
 			return;

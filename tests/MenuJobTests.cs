@@ -34,6 +34,12 @@ public class MenuJobTests : MenuTest {
 		Assert.False(IsDrawn("Dune Hopper"));
 		ClickOn("Locked");
 		Assert.Equal("Fuzzy Friends", Info);
+		
+		LevelSelect.Singleton.gameBuckets[0].drawInLevelList = false;
+		MenuScene.Tap("GameLevels");
+		Assert.False(IsDrawn("Border Town"));
+		ClickOn("First Crossing");
+		Assert.Equal("First Crossing", Info);
 	}
 	
 	[Fact]
@@ -246,6 +252,8 @@ public class MenuJobTests : MenuTest {
 		
 		CallPrivate(news, "DisplayNewsText", "Header\nBody\nhttp://banners.example/other");
 		Assert.Equal("New Levels In The Portal!", news.headerText.text);
+		CallPrivate(news, "DisplayNewsText", "Header\nBody\nhttp://banners.example/other\n3\n");
+		Assert.Equal("Header", news.headerText.text);
 		
 		Restart();
 		news = Object.FindObjectOfType(typeof(News)) as News;
