@@ -114,8 +114,7 @@ public class News : MonoBehaviour {
 	}
 	
 	public void ToggleBanner() {
-		bool up = bannerPopped ? false : true;
-		MoveBanner(up);
+		MoveBanner(!bannerPopped);
 	}
 	
 	public void MoveBanner(bool up) {
@@ -196,30 +195,28 @@ public class News : MonoBehaviour {
 		}
 	}
 	
-	string LineBreak(string inp, int maxLength) {
-		 string outp = string.Empty; 
-		 string inpp = inp;
+	string LineBreak(string text, int maxLength) {
+		 string wrapped = string.Empty; 
 		
 		// Text up to maxLength + 2 characters is left unwrapped.
-		if (inpp.Length > maxLength+2) {
-			 while (inpp.Length > maxLength) {
-				string tmpString1 = inpp.Substring(0,maxLength);
+		if (text.Length > maxLength+2) {
+			 while (text.Length > maxLength) {
+				string window = text.Substring(0,maxLength);
 				// Breaks at the last space in the window; a window with no space is broken at its end.
-				int tmpInt = tmpString1.LastIndexOf(" ") + 1;
-				if(tmpInt == 0) {tmpInt = maxLength;}
-				string tmpString2 = inpp.Substring(0,tmpInt);
-				outp += tmpString2;
+				int breakIndex = window.LastIndexOf(" ") + 1;
+				if(breakIndex == 0) {breakIndex = maxLength;}
+				wrapped += text.Substring(0,breakIndex);
 				
-				inpp = inpp.Substring(tmpInt,inpp.Length- tmpInt);
+				text = text.Substring(breakIndex,text.Length- breakIndex);
 				
-				if(inpp.Length > maxLength) { 
-					outp += "\n";
+				if(text.Length > maxLength) { 
+					wrapped += "\n";
 				} else {
-					outp += "\n" + inpp;
+					wrapped += "\n" + text;
 				}
 			 }
-			 return outp;
+			 return wrapped;
 		 }
-		return inpp;
+		return text;
 	}
 }
