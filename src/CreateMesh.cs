@@ -46,18 +46,18 @@ public class CreateMesh : MonoBehaviour {
 		
 		GameObject go = Instantiate(tilePrefab,pos,Quaternion.identity) as GameObject;
 		
-		float yTop1 = Random.Range(yTopRange.x,yTopRange.y);
+		float yTopEnd = Random.Range(yTopRange.x,yTopRange.y);
 		// Each tile begins at the height where the last ended, so the ground joins without steps.
-		float yTop2 = lastTileEndHeight;
+		float yTopStart = lastTileEndHeight;
 		
 		Vector3[] myVerts = new Vector3[6] 
 		{
-			new Vector3(-(tileDepthRange.y - tileDepthRange.x),yTop2,0f),//1
-			new Vector3(0f,yTop2,0f),//2
+			new Vector3(-(tileDepthRange.y - tileDepthRange.x),yTopStart,0f),//1
+			new Vector3(0f,yTopStart,0f),//2
 			new Vector3(0f,yBottom,0f),//3
 			
-			new Vector3(-(tileDepthRange.y - tileDepthRange.x),yTop1,width),
-			new Vector3(0f,yTop1,width),
+			new Vector3(-(tileDepthRange.y - tileDepthRange.x),yTopEnd,width),
+			new Vector3(0f,yTopEnd,width),
 			new Vector3(0f,yBottom,width)
 		};
 
@@ -74,7 +74,7 @@ public class CreateMesh : MonoBehaviour {
 		};
 		
 		int i = 0;
-		Vector3 v = Vector3.zero;;
+		Vector3 v = Vector3.zero;
 		while (i < myVerts.Length) {
 			v = myVerts[i];
 			// UVs are world-sized: 100 units along z or y spans one texture repeat.
@@ -97,7 +97,7 @@ public class CreateMesh : MonoBehaviour {
 		
 		// The next tile starts exactly where this one ends along z.
 		lastHorizontalPoint = pos.z + width;
-		lastTileEndHeight = yTop1;
+		lastTileEndHeight = yTopEnd;
 		
 		numTiles++;
 		
@@ -106,7 +106,7 @@ public class CreateMesh : MonoBehaviour {
 			Vector3 rockPos = Vector3.zero;
 			rockPos.x = pos.x - (tileDepthRange.y - tileDepthRange.x) + 4.9f;
 			// Rock height uses the average of the tile's two top heights, offset by yBottom.
-			rockPos.y = (yTop2 + yTop1) / 2 + yBottom;
+			rockPos.y = (yTopStart + yTopEnd) / 2 + yBottom;
 			rockPos.z = pos.z + width / 2;
 			SpawnRock(rockPos);
 		}
