@@ -186,9 +186,8 @@ public class MainMenu : MenuController {
             // Takes everything after the first colon as the medal number, e.g. "medal:3" gives 3;
             // a non-numeric suffix makes int.Parse throw.
             int pos = action.IndexOf(':')+1;
-            int len = action.Length - pos;
-            int medalNumber = int.Parse(action.Substring(pos,len));
-            if(LevelSelect.Singleton.ShowMedalData(medalNumber) == true)
+            int medalNumber = int.Parse(action.Substring(pos));
+            if(LevelSelect.Singleton.ShowMedalData(medalNumber))
               AudioManager.Singleton.Play(clickClip);
         }
         else if(action.StartsWith("rate")) {
